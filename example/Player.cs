@@ -19,6 +19,7 @@ public static class Player
     public static void Run(string[] words, TextWriter output)
     {
         Engine.Reset();
+        // A new run of the game: the engine and the outside services start anew.
         Analytics.gua = new GoogleUniversalAnalytics();
         Scenes.Build(words[0]);
         Dictionary<string, string> seen = Snapshot();

@@ -11,12 +11,11 @@ namespace Parking
         public ParkingLevel[] Levels;
         public UILabel MoneyLabel;
         public int TimesParked;
-
-        private DirectionalArrow directionalArrow;
+        public DirectionalArrow TheDirectionalArrow;
 
         public void SetDirectionalArrow(DirectionalArrow arrow)
         {
-            directionalArrow = arrow;
+            TheDirectionalArrow = arrow;
         }
 
         public ParkingLevel GetLevel()

@@ -82,7 +82,9 @@ public class LevelTests
         GameObject spot = Player.FindAny("Level 3 spot 0");
         Assert.Equal(spot.transform.position, car.transform.position);
         Assert.Equal(spot.transform.eulerAngles, car.transform.eulerAngles);
-        Assert.Equal(1, Play.Get<BaseParkingLevelManager>("LevelManager").TimesParked);
+        BaseParkingLevelManager manager = Play.Get<BaseParkingLevelManager>("LevelManager");
+        Assert.Equal(1, manager.TimesParked);
+        Assert.Same(Play.Get<DirectionalArrow>("Arrow"), manager.TheDirectionalArrow);
         Assert.True(Player.FindAny("Arrow").renderer.enabled);
         Assert.True(car.GetComponent<CarController>().enabled);
 
