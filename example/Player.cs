@@ -180,11 +180,7 @@ public static class Player
         List<T> found = new List<T>();
         foreach (GameObject gameObject in Engine.Objects)
         {
-            T component = gameObject.GetComponent<T>();
-            if (component != null)
-            {
-                found.Add(component);
-            }
+            found.AddRange(gameObject.GetComponents<T>());
         }
         return found;
     }
