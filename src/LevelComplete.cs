@@ -430,8 +430,9 @@ public class LevelComplete : MonoBehaviour
                             }
                             else if (Singleton<SaveScore>.Instance.level_failed)
                             {
+                                // A failed level never reaches SC_Count 5 here, so CanClick stays
+                                // false on that path unless it is set elsewhere.
                                 label.GetComponent<UILabel>().text = Mathf.FloorToInt(Singleton<SaveScore>.Instance.current_score * 0.1f).ToString();
-                                SC_Count = 5;
                             }
                         }
 

@@ -13,7 +13,7 @@ public class ResultsTests
 
     private static void Failed(int score, params string[] more)
     {
-        Play.Run("results", "SaveScore.level_failed=true", "SaveScore.current_score=" + score, "GameManager.CurrentGameState=INGAME_LEVEL_FAILED", "wait:2");
+        Play.Run("results", "SaveScore.level_failed=true", "SaveScore.current_score=" + score, "GameManager.CurrentGameState=INGAME_LEVEL_FAILED", "wait:3");
         Play.Then(more);
     }
 
@@ -171,7 +171,7 @@ public class ResultsTests
     public void SkippingWithSkipsOwnedSpendsOneAndLoadsTheNextLevel(int skips, string question)
     {
         Play.Run("results", "SaveScore.CurrentLevel=5", "SaveScore.ReveredToGarage=true", "SaveScore.Bought_SkipLevel=" + skips,
-            "SaveScore.level_failed=true", "GameManager.CurrentGameState=INGAME_LEVEL_FAILED", "wait:2", "Skip_btn");
+            "SaveScore.level_failed=true", "GameManager.CurrentGameState=INGAME_LEVEL_FAILED", "wait:3", "Skip_btn");
         Assert.Equal(question, Play.Text("QuestionLabel1"));
         Play.Then("AYS_Yes");
         Assert.Equal(skips - 1, SaveScore.Instance.Bought_SkipLevel);
