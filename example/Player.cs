@@ -61,7 +61,7 @@ public static class Player
         else if (verb == "touch")
         {
             string[] parts = argument.Split(',');
-            Touch touch = new Touch { position = new Vector2(Number(parts[0]), Number(parts[1])), phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), parts[2]) };
+            Touch touch = new Touch { position = new Vector2(Number(parts[0]), Number(parts[1])), phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), parts[2]), fingerId = parts.Length > 3 ? int.Parse(parts[3]) : 0 };
             Input.touches = new[] { touch };
             RunFrames(1);
         }

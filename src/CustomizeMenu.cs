@@ -434,7 +434,7 @@ public class CustomizeMenu : MonoBehaviour {
                     if (hit.transform.name == "Rate_Later")
                     {
                         AudioManager.Instance.PlayClickSound();
-                        if (!SaveScore.Instance.AskForRating)
+                        if (SaveScore.Instance.AskForRating)
                         {
                             // Later keeps prompting enabled. Never disables it without opening the
                             // store.

@@ -178,9 +178,10 @@ public class LevelComplete : MonoBehaviour
                         questionPopUp.SetActive(false);
 
                         GameObject googlegamesmanager = GameObject.Find("GoogleGamesManager");
-                        // No null check here, unlike the tally step; a missing
-                        // "GoogleGamesManager" throws before SkipLevel runs.
-                        googlegamesmanager.GetComponent<GoogleScript>().CheckAchievements();
+                        if (googlegamesmanager != null)
+                        {
+                            googlegamesmanager.GetComponent<GoogleScript>().CheckAchievements();
+                        }
 
                         SkipLevel();
                     }
@@ -239,9 +240,9 @@ public class LevelComplete : MonoBehaviour
                         questionPopUp.SetActive(true);
                         if (Singleton<SaveScore>.Instance.Bought_SkipLevel >= 1)
                         {
-                            questionPopupLabel1.text = "Are you sure you want to skip the level?";
-                            // The general question set above is replaced straight away by the
-                            // remaining-count text, e.g. 3 gives "You can skip 3 more times."
+                            questionPopupLabel2.text = "Are you sure you want to skip the level?";
+                            // The first line gives the remaining count, e.g. 3 gives "You can skip 3
+                            // more times."
                             if (Singleton<SaveScore>.Instance.Bought_SkipLevel == 1)
                             {
                                 questionPopupLabel1.text = "You can skip " + Singleton<SaveScore>.Instance.Bought_SkipLevel + " more time.";

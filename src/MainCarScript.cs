@@ -71,8 +71,10 @@ public class MainCarScript : MonoBehaviour
             if (theLevelManager != null)
             {
                 gameObjectRef = UtilityFunctions.SecureGameObjectFind("Arrow");
-                // Arrow lookup is not null-checked here, unlike in CarFunction.
-                theLevelManager.SetDirectionalArrow(gameObjectRef.GetComponent<DirectionalArrow>());
+                if (gameObjectRef != null)
+                {
+                    theLevelManager.SetDirectionalArrow(gameObjectRef.GetComponent<DirectionalArrow>());
+                }
                 SetCarPosition();
             }
         }

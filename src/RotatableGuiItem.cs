@@ -16,6 +16,7 @@ public class RotatableGuiItem : MonoBehaviour
     private Rect rect;
     private Vector2 pivot;
     private bool rotating;
+    private int steeringFinger;
     private float initialMouseAngle;
     public float rotateAngle;
     public float SrotateAngle;
@@ -66,9 +67,10 @@ public class RotatableGuiItem : MonoBehaviour
                 // Subtracts the current wheel angle so a new grab continues from where the wheel
                 // is instead of jumping.
                 initialMouseAngle = Mathf.Atan2(direction.y, direction.x) - angle * Mathf.PI / 180.0f;
+                steeringFinger = touchP.fingerId;
                 rotating = true;
             }
-            else if (touchP.phase == TouchPhase.Moved && rotating)
+            else if (touchP.phase == TouchPhase.Moved && rotating && touchP.fingerId == steeringFinger)
             {
                 Vector2 direction = touchRotationPosition - pivot;
                 angle = (Mathf.Atan2(direction.y, direction.x) - initialMouseAngle) * 180 / Mathf.PI;
@@ -82,8 +84,8 @@ public class RotatableGuiItem : MonoBehaviour
                     rotateAngle = jangle / 60.0f;
                 }
             }
-            else if (touchP.phase == TouchPhase.Ended
-                && wheel.HitTest(touchP.position))
+            else if ((touchP.phase == TouchPhase.Ended || touchP.phase == TouchPhase.Canceled)
+                && (wheel.HitTest(touchP.position) || (rotating && touchP.fingerId == steeringFinger)))
             {
                 rotating = false;
                 angle = 0;
@@ -101,7 +103,7 @@ public class RotatableGuiItem : MonoBehaviour
     }
 
     /// <summary>
-    /// When released, values beyond ±0.2 grow by half each frame and smaller values snap to 0.
+    /// When released, values beyond ±0.2 halve each frame and smaller values snap to 0.
     /// </summary>
     void Update()
     {
@@ -109,11 +111,11 @@ public class RotatableGuiItem : MonoBehaviour
         {
             if (SrotateAngle < -2f / 10.0f)
             {
-                SrotateAngle += SrotateAngle / 2.0f;
+                SrotateAngle -= SrotateAngle / 2.0f;
             }
             else if (SrotateAngle > 2f/10.0f)
             {
-                SrotateAngle += SrotateAngle / 2.0f;
+                SrotateAngle -= SrotateAngle / 2.0f;
             }
             else
             {

@@ -240,7 +240,7 @@ public class GarageTests
     [Theory]
     [InlineData("true", "Rate_Yes", false)]
     [InlineData("true", "Rate_Never", false)]
-    [InlineData("false", "Rate_Later", true)]
+    [InlineData("true", "Rate_Later", true)]
     public void RatingButtonsCloseThePopupAndSetWhetherToAskAgain(string asking, string button, bool askAgain)
     {
         Play.Run("garage", "SaveScore.AskForRating=" + asking, "show:RGO", button);

@@ -46,7 +46,7 @@ public class LevelTests
         Assert.Equal(0, wheel.jangle);
         Assert.Equal(0, wheel.rotateAngle);
         Play.Then("wait:0.02");
-        Assert.Equal(-2.25, wheel.SrotateAngle, 3);
+        Assert.Equal(-0.75, wheel.SrotateAngle, 3);
     }
 
     [Fact]
@@ -60,6 +60,19 @@ public class LevelTests
         Assert.Equal(-0.095, wheel.SrotateAngle, 3);
         Play.Then("touch:170,125,Ended", "wait:0.02");
         Assert.Equal(0, wheel.SrotateAngle);
+    }
+
+    [Theory]
+    [InlineData("touch:500,400,Ended")]
+    [InlineData("touch:155,155,Canceled")]
+    public void OnlyTheSteeringFingerTurnsTheWheelAndItsEndAnywhereReleasesIt(string end)
+    {
+        Play.Run("level", "touch:170,120,Began", "touch:155,155,Moved", "touch:600,100,Moved,1", "touch:600,100,Ended,1");
+        RotatableGuiItem wheel = Play.Get<RotatableGuiItem>("SteeringWheel");
+        Assert.Equal(-45, wheel.jangle, 2);
+        Play.Then(end);
+        Assert.Equal(0, wheel.jangle);
+        Assert.Equal(0, wheel.rotateAngle);
     }
 
     [Fact]
@@ -93,6 +106,19 @@ public class LevelTests
         Play.Then("wait:0.1");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(car.transform.position, rig.position);
+    }
+
+    [Fact]
+    public void ALevelWithoutAnArrowStillPlacesTheCarAndResumesPlay()
+    {
+        Engine.Reset();
+        Scenes.Build("level");
+        Player.FindAny("Arrow").SetActive(false);
+        Play.Then("wait:0.6");
+        GameObject car = Play.Get<MainCarScript>("MainCar").MyCar;
+        Assert.Equal(Player.FindAny("Level 1 spot 0").transform.position, car.transform.position);
+        Assert.True(car.GetComponent<CarController>().enabled);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]

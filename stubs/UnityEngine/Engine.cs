@@ -275,11 +275,13 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Ended
+        Ended,
+        Canceled
     }
 
     public struct Touch
     {
+        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
