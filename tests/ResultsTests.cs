@@ -184,11 +184,10 @@ public class ResultsTests
     [Fact]
     public void SkippingWithoutAGamesManagerStillLoadsTheNextLevel()
     {
-        Play.Run("results", "SaveScore.CurrentLevel=5", "SaveScore.ReveredToGarage=true", "SaveScore.Bought_SkipLevel=2",
-            "SaveScore.level_failed=true", "GameManager.CurrentGameState=INGAME_LEVEL_FAILED", "wait:3", "Skip_btn");
+        Failed(10, "SaveScore.Bought_SkipLevel=2", "Skip_btn");
         Player.FindAny("GoogleGamesManager").SetActive(false);
         Play.Then("AYS_Yes");
-        Assert.Equal(6, SaveScore.Instance.CurrentLevel);
+        Assert.Equal(2, SaveScore.Instance.CurrentLevel);
         Assert.Equal(Scenes.LevelSceneNumber, Application.loadedLevels[1]);
     }
 
