@@ -108,8 +108,8 @@ public class MainCarScript : MonoBehaviour
             case HUD_CameraScript.GoToWatchSide.Start:
 
                 // The Start view also snaps the inner pivot to the HUD's starting camera angles.
-                myCameraScript.GoToWatch = myCameraScript.GoToWatch = direction;
-                transform.Find("Car Camera Rig1").transform.Find("Pivot").transform.Find("Pivot").transform.localEulerAngles = myCameraScript.StartCamPosition;
+                myCameraScript.GoToWatch = direction;
+                transform.Find("Car Camera Rig1").Find("Pivot").Find("Pivot").localEulerAngles = myCameraScript.StartCamPosition;
                 break;
             default:
                 myCameraScript.GoToWatch = direction;
