@@ -52,12 +52,10 @@ public class RotatableGuiItem : MonoBehaviour
         }
 
         foreach (Touch touchP in Input.touches) {
-            float tempnum = Input.touchCount;
-            steertouch = tempnum;
+            steertouch = Input.touchCount;
 
 
-            Vector2 touchRotationPosition =
-                           new Vector2(touchP.position.x, touchP.position.y);
+            Vector2 touchRotationPosition = touchP.position;
             // Touch y counts from the bottom, GUI y from the top, so it is flipped before the rect
             // test.
             touchRotationPosition.y = Screen.height - touchRotationPosition.y;
@@ -109,11 +107,11 @@ public class RotatableGuiItem : MonoBehaviour
     {
         if (!rotating)
         {
-            if (SrotateAngle < -2f / 10.0f)
+            if (SrotateAngle < -0.2f)
             {
                 SrotateAngle -= SrotateAngle / 2.0f;
             }
-            else if (SrotateAngle > 2f/10.0f)
+            else if (SrotateAngle > 0.2f)
             {
                 SrotateAngle -= SrotateAngle / 2.0f;
             }
