@@ -127,9 +127,9 @@ public class CustomizeMenu : MonoBehaviour {
 	/// </summary>
 	public void SearchCarParts() {
 		CustomizationManager.Instance.DestroyCar ();
-		GameObject New = CustomizationManager.Instance.InstantiateCar ();
-		New.transform.position = new Vector3 (0, 0, 0);
-		New.SetActive(true);
+		GameObject car = CustomizationManager.Instance.InstantiateCar ();
+		car.transform.position = new Vector3 (0, 0, 0);
+		car.SetActive(true);
 		// The plate input is toggled here only while the plate menu is open. Otherwise ChangeMenu
 		// sets its state when that menu is entered.
 		if (LicensePlateMenu.activeSelf) {
@@ -374,13 +374,12 @@ public class CustomizeMenu : MonoBehaviour {
 				// The tapped icon's slot plus currentLocation gives the item index. For example,
 				// with currentLocation 3, the third icon (slot 2) selects item 5. The icon is
 				// matched by GameObject name, so icon names must be unique.
-				int i = 0, index = currentLocation;
+				int index = currentLocation;
 				foreach(GameObject icon in icons) {
 					if(icon.name == hit.transform.name) {
 						Customize(index);
 					} 
 					index++;
-					i++;
 				}
 
 				// Special offer
@@ -1150,7 +1149,7 @@ public class CustomizeMenu : MonoBehaviour {
 	/// other menu state stops at the first icon without changing anything.
 	/// </summary>
 	private void SetIcons() {
-		int i = 0, index = currentLocation;
+		int index = currentLocation;
 		foreach(GameObject icon in icons) {
 			UITexture iconTexture = icon.transform.Find("Icon").GetComponent<UITexture>();
 			GameObject lockTexture = icon.transform.Find("Locked").gameObject;
@@ -1213,7 +1212,6 @@ public class CustomizeMenu : MonoBehaviour {
 			default:
 				return;
 			}									
-			i++;
 			index++;
 		}
 	}
