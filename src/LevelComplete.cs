@@ -375,12 +375,12 @@ public class LevelComplete : MonoBehaviour
                                 {
                                     // Each star is shown as +10%, e.g. 2 of 3 gives "2/3 +20%".
                                     if (label != null)
-                                        label.GetComponent<UILabel>().text = string.Empty + Singleton<SaveScore>.Instance.StarsCollected + "/" + Singleton<SaveScore>.Instance.TotalStars + " +" + Singleton<SaveScore>.Instance.StarsCollected * 10 + "%";
+                                        label.GetComponent<UILabel>().text = Singleton<SaveScore>.Instance.StarsCollected + "/" + Singleton<SaveScore>.Instance.TotalStars + " +" + Singleton<SaveScore>.Instance.StarsCollected * 10 + "%";
                                 }
                                 else
                                 {
                                     if (label != null)
-                                        label.GetComponent<UILabel>().text = string.Empty + Singleton<SaveScore>.Instance.StarsCollected + "/" + Singleton<SaveScore>.Instance.TotalStars;
+                                        label.GetComponent<UILabel>().text = Singleton<SaveScore>.Instance.StarsCollected + "/" + Singleton<SaveScore>.Instance.TotalStars;
                                 }
                             }
                             else if (Singleton<SaveScore>.Instance.level_failed)
@@ -408,18 +408,13 @@ public class LevelComplete : MonoBehaviour
                             {
                                 label.GetComponent<UILabel>().text = Singleton<SaveScore>.Instance.current_score.ToString();
 
-
-                                // Always true inside this branch.
-                                if (Singleton<SaveScore>.Instance.level_comp)
+                                // Scores are saved only on completion, and only once because
+                                // SC_Count jumps to 5 right after.
+                                Singleton<SaveScore>.Instance.SaveScores();
+                                GameObject googlegamesmanager = GameObject.Find("GoogleGamesManager");
+                                if (googlegamesmanager != null)
                                 {
-                                    // Scores are saved only on completion, and only once because
-                                    // SC_Count jumps to 5 right after.
-                                    Singleton<SaveScore>.Instance.SaveScores();
-                                    GameObject googlegamesmanager = GameObject.Find("GoogleGamesManager");
-                                    if (googlegamesmanager != null)
-                                    {
-                                        googlegamesmanager.GetComponent<GoogleScript>().CheckAchievements();
-                                    }
+                                    googlegamesmanager.GetComponent<GoogleScript>().CheckAchievements();
                                 }
                                 // Jumps past 4 so the finish block below runs this same frame and
                                 // the tally stops advancing.
@@ -431,8 +426,8 @@ public class LevelComplete : MonoBehaviour
                             }
                             else if (Singleton<SaveScore>.Instance.level_failed)
                             {
-                                // A failed level never reaches SC_Count 5 here, so CanClick stays
-                                // false on that path unless it is set elsewhere.
+                                // A failed level reaches SC_Count 5 two steps later, which turns
+                                // clicks on.
                                 label.GetComponent<UILabel>().text = Mathf.FloorToInt(Singleton<SaveScore>.Instance.current_score * 0.1f).ToString();
                             }
                         }
