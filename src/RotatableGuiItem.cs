@@ -107,11 +107,7 @@ public class RotatableGuiItem : MonoBehaviour
     {
         if (!rotating)
         {
-            if (SrotateAngle < -0.2f)
-            {
-                SrotateAngle -= SrotateAngle / 2.0f;
-            }
-            else if (SrotateAngle > 0.2f)
+            if (SrotateAngle < -0.2f || SrotateAngle > 0.2f)
             {
                 SrotateAngle -= SrotateAngle / 2.0f;
             }
